@@ -129,10 +129,12 @@ namespace Infragistics.Win.UltraWinDataSource
                     if (!this.CanChangeDataType(value))
                         throw new InvalidOperationException(Shared.SR.GetString("LER_InvalidOperationException_2"));
 
+                    object newDefaultValue;
                     try
                     {
-                        // The default value may need to be converted as well.
-                        this.DefaultValue = this.ConvertToDataType(this.DefaultValue);
+                        // The default value may need to be converted as well. It is stored once
+                        // the new type is in place, since the DefaultValue setter converts to it.
+                        newDefaultValue = UltraDataColumn.ConvertToDataType(this.DefaultValue, value);
                     }
                     catch (Exception e)
                     {
@@ -144,6 +146,7 @@ namespace Infragistics.Win.UltraWinDataSource
                     this.ChangeDataType(value);
 
                     this.dataType = value;
+                    this.DefaultValue = newDefaultValue;
 
                     // if we've already fired off these events then we need to let any listeners know
                     // of this change
@@ -587,7 +590,10 @@ namespace Infragistics.Win.UltraWinDataSource
             // Values that are null, DBNull or already of the target type are returned as they are.
             // Otherwise Convert.ChangeType is used, which throws when no conversion exists.
             // Example: "42" to typeof(int) gives 42, while the int 5 to typeof(object) is returned
-            // unchanged.
+            // unchanged. A null type stands for string, as DataType reports it.
+            if (null == dataType)
+                dataType = typeof(string);
+
             if (null == value || System.DBNull.Value == value || dataType.IsAssignableFrom(value.GetType()))
                 return value;
 
