@@ -146,14 +146,6 @@ namespace Infragistics.Win.UltraWinDataSource
 			this.ReadOnly = DefaultableBoolean.Default;
 		}
 
-		/// <summary>
-		/// Returns the key.
-		/// </summary>
-		public override string ToString()
-		{
-			return this.Key;
-		}
-
 		internal void Initialize(UltraDataBandsCollection parentCollection, UltraDataSource dataSource)
 		{
 			this.parentCollection = parentCollection;

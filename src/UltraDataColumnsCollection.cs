@@ -114,14 +114,6 @@ namespace Infragistics.Win.UltraWinDataSource
 		}
 
 		/// <summary>
-		/// Returns an empty string.
-		/// </summary>
-		public override string ToString()
-		{
-			return string.Empty;
-		}
-
-		/// <summary>
 		/// Checks that the key is used neither by another column nor by a child band of the band.
 		/// </summary>
 		protected override void ValidateKeyDoesNotExist(string key, IKeyedSubObject ignoreObject)

@@ -32,14 +32,6 @@ namespace Infragistics.Win.UltraWinDataSource
 		}
 
 		/// <summary>
-		/// The band of the rows.
-		/// </summary>
-		public UltraDataBand Band
-		{
-			get { return this.band; }
-		}
-
-		/// <summary>
 		/// The number of rows.
 		/// </summary>
 		public int Count
