@@ -167,26 +167,26 @@ namespace Infragistics.Win.UltraWinDataSource
             this.ValidateKey(bandKey);
 
             // Band keys must be unique throughout the entire data source.
-            UltraDataBand thisBand = this.DataSource.GetBandByKey(bandKey);
+            UltraDataBand existingBand = this.DataSource.GetBandByKey(bandKey);
             // The message names the band level of the conflicting band, which can sit anywhere in
             // the band hierarchy, not only in this collection.
-            if (null != thisBand)
-                throw new ArgumentException(Shared.SR.GetString("LER_ArgumentException_1", bandKey, thisBand.BandLevel), "bandKey");
+            if (null != existingBand)
+                throw new ArgumentException(Shared.SR.GetString("LER_ArgumentException_1", bandKey, existingBand.BandLevel), "bandKey");
 
-            UltraDataBand rowsCollection = new UltraDataBand(this, this.DataSource, bandKey );
-            this.InternalInsert( index, rowsCollection );
+            UltraDataBand band = new UltraDataBand(this, this.DataSource, bandKey );
+            this.InternalInsert( index, band );
 
             // The new band is exposed to bound lists as a property of its parent band, so lists
             // bound to the parent are told of the added descriptor first. The general Added
             // notification follows.
             if ( this.ParentBand != null )
                 this.ParentBand.FireBindingList_DataStructureChanged( System.ComponentModel.ListChangedType.PropertyDescriptorAdded, 
-                                                                      rowsCollection.PropertyDescriptor );
+                                                                      band.PropertyDescriptor );
 
             this.NotifyPropChange( PropertyIds.Added );
 
 
-            return rowsCollection;
+            return band;
         }
 
         /// <summary>
@@ -587,7 +587,7 @@ namespace Infragistics.Win.UltraWinDataSource
             {
                 // Stays null when the value is not this collection type or holds no bands, so no
                 // sub-entries are returned.
-                PropertyDescriptorCollection columnInfo = null;
+                PropertyDescriptorCollection bandInfo = null;
 
                 UltraDataBandsCollection bands = value as UltraDataBandsCollection;
 
@@ -612,10 +612,10 @@ namespace Infragistics.Win.UltraWinDataSource
                         descriptors[i] = new UltraDataBandPropertyDescriptor(band, sb.ToString());
                         ++i;
                     }
-                    columnInfo = new PropertyDescriptorCollection(descriptors);
+                    bandInfo = new PropertyDescriptorCollection(descriptors);
                 }
 
-                return columnInfo;
+                return bandInfo;
             }
 
             #endregion  // GetProperties
