@@ -39,7 +39,7 @@ namespace Infragistics.Win.UltraWinDataSource
 		{
 			// The column starts detached, with no parent collection and no explicit type, so
 			// DataType reports string until a type is set.
-			this.Initialize( null, (System.Type)null );
+			this.Initialize( null, null );
 		}
 
 		internal UltraDataColumn( UltraDataColumnsCollection parentCollection, string key, System.Type dataType )
